@@ -202,10 +202,8 @@ public class AdHandler
     {
         if (willAdvertShow)
         {
-            // Because this is set false just above, the branch below depends only on
-            // bannerIsReady. A large banner left loaded is always replaced by a standard one.
-            lastWasBig = false;
-
+            // A large banner left loaded is replaced by a standard one; a ready standard one is
+            // only repositioned.
             if (!lastWasBig && bannerIsReady)
             {
                 if (top)
@@ -242,6 +240,8 @@ public class AdHandler
                         , AdmobAd.AdLayout.Bottom_Centered, !doShow);
                 }
             }
+
+            lastWasBig = false;
             
             // Recorded before showing, so HandleAdmobAdAgentOnAdShown can hide a banner that
             // arrives after the game no longer wants it.

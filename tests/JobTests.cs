@@ -108,12 +108,14 @@ public class JobTests
     }
 
     [Fact]
-    public void ALargeBannerIsPlacedAtItsOffset()
+    public void ALargeBannerIsPlacedAtItsOffsetThenReplacedByAStandardOne()
     {
         Play("frame");
         string[] large = Play("AdHandler.showLargeBanner 12.7");
         Assert.Equal("AdMob: LoadBannerAd Tablets_IAB_MRect_300x250 Middle_Left False", large[0]);
         Assert.Contains("AdMob: RepositionBannerAd Middle_Left 12 0", large);
+
+        Assert.Equal("AdMob: LoadBannerAd Standard Top_Centered False", Play("AdHandler.showAdvert true true")[0]);
     }
 
     [Fact]
