@@ -294,13 +294,19 @@ public class Combo_Handler : MonoBehaviour {
 	}
 	 
 	public void clearBonusNumber()
-	{}
+	{
+		bonusNumber.text = string.Empty;
+	}
 	
 	public void clearBonusText()
-	{}
+	{
+		bonusText.text = string.Empty;
+	}
 	
 	public void clearBonusCombo()
-	{}
+	{
+		bonusCombo.text = string.Empty;
+	}
 	
 	/**
 	 * Default healthreceiver method. 

@@ -75,6 +75,8 @@ public class JobTests
         Play("frame 0.1");
         Assert.False(Combo_Handler.Instance.isComboRunning);
         Assert.Contains("bonusText=\"\"", Play("frame").Last());
+
+        Assert.Contains("bonusNumber=\"\"", Play("Combo_Handler.clearBonusNumber").Last());
     }
 
     [Fact]
