@@ -117,10 +117,15 @@ public class Combo_Handler : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Each discrete stunt adds a flat 100 points and restarts the pop-in scale and fade.
+	/// Each discrete stunt adds a flat 100 points and restarts the pop-in scale and fade. A stunt that
+	/// starts a combo clears the combo total first.
 	/// </summary>
 	private void insertStunt()
 	{
+		if (!comboRunning)
+		{
+			runningStuntScore = 0f;
+		}
 		timeSinceLastStunt = 0f;
 		stuntRunning = true;
 		comboRunning = true;		
@@ -230,6 +235,7 @@ public class Combo_Handler : MonoBehaviour {
 		rightRolls = 0;
 		numBoosts = 0;
 		numHits = 0;
+		numItems = 0;
 		
 		targScore = 0f;
 		followScore = 0f;
