@@ -31,6 +31,6 @@ public class CachedIABInventory
 	}
 }
 
-public class MyClassName : MonoBehaviour {
+public class GoogleIAP : MonoBehaviour {
 	public List<CachedIABInventory> IABInventory = new List<CachedIABInventory>();
 }
