@@ -246,7 +246,7 @@ public class Combo_Handler : MonoBehaviour {
 	{
 		// this is all just running the updates, nothing to do with actual scoring.! 
 		
-		float threshold = 2.28f        ;
+		float threshold = 2.28f;
 		
 		if (comboRunning)
 		{
@@ -282,8 +282,6 @@ public class Combo_Handler : MonoBehaviour {
 		
 		targScore = lastStuntScore;
 		followScore += (targScore-followScore) * Time.deltaTime * 1.24f;
-		
-		string scoreString = string.Empty;
 		
 		// The number is updated only while both the total and a pending stunt score are positive.
 		// Otherwise the old text stays.
