@@ -9,9 +9,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test loads the example's scene afresh and plays lines as the start reads them.</summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         // The scripts keep static state, as Unity does between scenes: reset it to a fresh start.
         foreach (Type type in typeof(AdHandler).Assembly.GetTypes())
